@@ -29,7 +29,7 @@ public sealed class GUIControls
         float logHeight = needLogWindow ? _screenHeight * logWindowPercent : 0f;
 
         buttonDimension[0] = (_screenWidth - (_screenWidth * _borderPad * 0.01f) - ((_Cols - 1) * _screenWidth * _colsPad * 0.01f)) / _Cols;
-        buttonDimension[1] = (_screenHeight - logHeight - _screenHeight * _borderPad * 0.01f - ((_Rows - 1) * _screenWidth * _rowPad * 0.01f)) / _Rows;
+        buttonDimension[1] = (_screenHeight - logHeight - _screenHeight * _borderPad * 0.01f - ((_Rows - 1) * _screenHeight * _rowPad * 0.01f)) / _Rows;
 
         return buttonDimension;
     }
