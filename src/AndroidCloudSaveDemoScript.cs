@@ -80,10 +80,10 @@ public class AndroidCloudSaveDemoScript : MonoBehaviour
         input_Int02.text = int02.ToString();
     }
 
-    private  int int01 { get { return P31Prefs.getInt("int01",0); } set { P31Prefs.setInt("int01", value); } }
-    private  int int02 { get { return P31Prefs.getInt("int02", 0); } set { P31Prefs.setInt("int02", value); } }
-    private  string string01 { get { return P31Prefs.getString("string01"); } set { P31Prefs.setString("string01", value); } }
-    private  string string02 { get { return P31Prefs.getString("string02"); } set { P31Prefs.setString("string02", value); } }
+    private  int int01 { get { return P31Prefs.getInt("int01",0); } set { P31Prefs.setInt("int01", value); GameSave.instance.SetValue("int01", value); } }
+    private  int int02 { get { return P31Prefs.getInt("int02", 0); } set { P31Prefs.setInt("int02", value); GameSave.instance.SetValue("int02", value); } }
+    private  string string01 { get { return P31Prefs.getString("string01"); } set { P31Prefs.setString("string01", value); GameSave.instance.SetValue("string01", value); } }
+    private  string string02 { get { return P31Prefs.getString("string02"); } set { P31Prefs.setString("string02", value); GameSave.instance.SetValue("string02", value); } }
 
     public void Load()
     {

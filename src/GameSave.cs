@@ -100,6 +100,7 @@ public class GameSave : MonoBehaviour
             if (!RALVENIXGameConstants.directCloudLoad)
             {
                 RALVENIXGameConstants.shouldLoadCloud = true;
+                loadWarning.SetActive(true);
             }
             else
             {
@@ -241,6 +242,13 @@ public class GameSave : MonoBehaviour
     public void LoadAll()
     {
         PlayGameServices.loadSnapshot(SaveGameSnapShotName);
+    }
+
+    // The load warning's confirm button: loads the cloud values over the local ones.
+    public void ConfirmCloudLoad()
+    {
+        RALVENIXGameConstants.directCloudLoad = true;
+        LoadAll();
     }
 
     public void LoadValues(byte[] bytes)
