@@ -210,7 +210,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, "string", defaultValue);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -230,23 +230,19 @@ namespace UnityEngine
 
     public enum TextureFormat { ARGB32 }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture2D : Object
     {
         static readonly byte[] pngSignature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
         public int width;
         public int height;
-        public TextureFormat format;
-        public bool mipChain;
         public TextureWrapMode wrapMode;
 
         public Texture2D(int width, int height, TextureFormat format = TextureFormat.ARGB32, bool mipChain = true)
         {
             this.width = width;
             this.height = height;
-            this.format = format;
-            this.mipChain = mipChain;
         }
 
         /// <summary>Takes a PNG's size from its header; false for other bytes.</summary>
