@@ -50,10 +50,7 @@ public static class Player
             CloudSaveScene();
         else
             throw new ArgumentException("No scene " + scene);
-        foreach (string message in new[] { "Awake", "OnEnable", "Start" })
-            foreach (GameObject gameObject in Object.FindObjectsOfType<GameObject>())
-                gameObject.SendMessage(message);
-        Console.WriteLine("screen: " + show());
+        Send("Awake", "OnEnable", "Start");
     }
 
     /// <summary>Does one user action (a button's method or label, or a field's name and text), then runs a frame.</summary>
@@ -66,10 +63,16 @@ public static class Player
             type(words.Length > 1 ? words[1] : string.Empty);
         else
             GUI.clicked = line;
-        foreach (string message in new[] { "Update", "OnGUI" })
+        Send("Update", "OnGUI");
+        GUI.clicked = null;
+    }
+
+    /// <summary>Sends each message to every live object in turn, then prints what the screen shows.</summary>
+    static void Send(params string[] messages)
+    {
+        foreach (string message in messages)
             foreach (GameObject gameObject in Object.FindObjectsOfType<GameObject>())
                 gameObject.SendMessage(message);
-        GUI.clicked = null;
         Console.WriteLine("screen: " + show());
     }
 
