@@ -150,19 +150,19 @@ public class GameSave : MonoBehaviour
         {
             if (gameSaveData.gameValues.ContainsKey(key))
             {
-                return (T)gameSaveData.gameValues[key];
+                return (T)System.Convert.ChangeType(gameSaveData.gameValues[key], typeof(T));
             }
             else if (PlayerPrefs.HasKey(key))
             {
                 try
                 {
-                    return (T)System.Convert.ChangeType(PlayerPrefs.GetInt(key), typeof(T));
+                    return (T)System.Convert.ChangeType(PrefOfType(key, d => PlayerPrefs.GetInt(key, d), 1), typeof(T));
                 }
                 catch (Exception ee1)
                 {
                     try
                     {
-                        return (T)System.Convert.ChangeType(PlayerPrefs.GetFloat(key), typeof(T));
+                        return (T)System.Convert.ChangeType(PrefOfType(key, d => PlayerPrefs.GetFloat(key, d), 1f), typeof(T));
                     }
                     catch (Exception ee2)
                     {
@@ -190,6 +190,16 @@ public class GameSave : MonoBehaviour
         }
 
     }
+
+    // PlayerPrefs answers a key that holds another type with the default asked for, so such a key
+    // gives back both of two defaults; then this throws, and the caller tries the next type.
+    static T PrefOfType<T>(string key, Func<T, T> read, T otherDefault)
+    {
+        if (PlayerPrefs.HasKey(key) && !read(default(T)).Equals(read(otherDefault)))
+            throw new InvalidCastException(key + " holds no " + typeof(T).Name);
+        return read(default(T));
+    }
+
     public void SaveAll()
     {
         BinaryFormatter bf = new BinaryFormatter();
@@ -201,13 +211,13 @@ public class GameSave : MonoBehaviour
                 string key = gameSaveData.keys[i];
                 try
                 {
-                    value = PlayerPrefs.GetInt(key, 0);
+                    value = PrefOfType(key, d => PlayerPrefs.GetInt(key, d), 1);
                 }
                 catch (Exception e1)
                 {
                     try
                     {
-                        value = PlayerPrefs.GetFloat(key, 0f);
+                        value = PrefOfType(key, d => PlayerPrefs.GetFloat(key, d), 1f);
                     }
                     catch (Exception e2)
                     {
@@ -265,6 +275,7 @@ public class GameSave : MonoBehaviour
             catch (Exception e)
             {
                 Debug.LogError("Problem Reading Values: " + e);
+                return;
             }
         }
 

@@ -174,7 +174,7 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.WriteLine(exception.GetType().Name + ": " + exception.Message);
     }
 
-    /// <summary>Keeps each key with its type in a file in PLAYER_DATA; a getter of another type throws.</summary>
+    /// <summary>Keeps each key with its type in a file in PLAYER_DATA; a getter of another type gets its default, as in Unity.</summary>
     public static class PlayerPrefs
     {
         static string FilePath => Path.Combine(StandInSettings.DataDir, "playerprefs.json");
@@ -194,10 +194,8 @@ namespace UnityEngine
 
         static string Get(string key, string type, string defaultValue)
         {
-            if (!Read().TryGetValue(key, out string[] entry))
+            if (!Read().TryGetValue(key, out string[] entry) || entry[0] != type)
                 return defaultValue;
-            if (entry[0] != type)
-                throw new InvalidCastException("PlayerPrefs key " + key + " holds a " + entry[0] + ", not a " + type);
             return entry[1];
         }
 
