@@ -119,18 +119,14 @@ public class GAHelper
         try
         {
             // Parameters are batched per event name: calls with the same category add to the
-            // pending set, and the first call with a different category sends the pending event
+            // pending set, and the first call with a different category, or with a key that the
+            // pending set already has (the next event of the same name), sends the pending event
             // and starts a new batch with this parameter.
-            if (GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory)
+            if ((GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory) && !GAHelper.dictionaryOfParams.ContainsKey(eventAction))
             {
                 GAHelper.currentEvent = eventCategory;
                 GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, eventLabel));
-                // A repeated key is added to the Firebase list again but kept only once, with its
-                // first value, in the Unity Analytics dictionary.
-                if (!GAHelper.dictionaryOfParams.ContainsKey(eventAction))
-                {
-                    GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
-                }
+                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
             }
             else
             {
@@ -174,14 +170,11 @@ public class GAHelper
         {
             // Same batching as the string overload; the int value is widened to long for the
             // Firebase parameter and kept as int for Unity Analytics.
-            if (GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory)
+            if ((GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory) && !GAHelper.dictionaryOfParams.ContainsKey(eventAction))
             {
                 GAHelper.currentEvent = eventCategory;
                 GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, (long)eventLabel));
-                if (!GAHelper.dictionaryOfParams.ContainsKey(eventAction))
-                {
-                    GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
-                }
+                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
             }
             else
             {

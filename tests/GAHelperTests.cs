@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class GAHelperTests : GameTest
@@ -35,6 +36,19 @@ public class GAHelperTests : GameTest
         Assert.Equal(boughtAfter, RALVENIXGameConstants.BoughtCoin);
         Assert.Equal(earnedAfter, RALVENIXGameConstants.EarnedCoin);
         Assert.Contains($"Firebase event spend_virtual_currency: coin_source={source}, virtual_currency_name=coin, value=100, item_name=dress, chapter_name={chapter}, level={level}", log.ToString());
+    }
+
+    [Fact]
+    public void TwoSpendsInARowAreSentAsTwoEvents()
+    {
+        GAHelper.LogFireBaseEvent("flush", "a", "b");
+        GAHelper.spendVirtualCurrency(10, "hat");
+        GAHelper.spendVirtualCurrency(20, "shoes");
+        GAHelper.LogFireBaseEvent("flush", "a", "b");
+
+        string[] spends = log.ToString().Split('\n').Where(line => line.StartsWith("Unity Analytics event spend_virtual_currency")).ToArray();
+        Assert.Equal(2, spends.Length);
+        Assert.Contains("value=20, item_name=shoes", spends[1]);
     }
 
     [Fact]
