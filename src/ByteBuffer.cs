@@ -55,6 +55,8 @@ public static class ByteBuffer
     {
         get
         {
+            if (!_isInited)
+                return 0f;
             return (currentEndIndex / (float)buffer.Length) * 100f;
         }
     }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,7 +25,10 @@ public class SceneTests : GameTest
     public void ByteBufferButtonsMakeASpriteForEachSample()
     {
         ByteBuffer._isInited = false;
+        typeof(ByteBuffer).GetField("buffer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Player.Load("ByteBuffer");
+        Player.Frame("Create Sprites");
+        Assert.Contains("Buffer usage is now 0%", log.ToString());
         Player.Frame("Set Buffer size");
         Player.Frame("Init Buffer");
         Player.Frame("Create Sprites");
