@@ -17,7 +17,7 @@ public class AndroidCloudSaveDemoScript : MonoBehaviour
         GPGManager.authenticationFailedEvent += GPGManager_authenticationFailedEvent;
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         GPGManager.authenticationSucceededEvent -= GPGManager_authenticationSucceededEvent;
         GPGManager.authenticationFailedEvent -= GPGManager_authenticationFailedEvent;

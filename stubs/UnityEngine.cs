@@ -29,6 +29,8 @@ namespace UnityEngine
         {
             if (obj is GameObject gameObject && GameObject.live.Remove(gameObject))
             {
+                if (gameObject.activeSelf)
+                    gameObject.SendMessage("OnDisable");
                 gameObject.SendMessage("OnDestroy");
             }
         }
