@@ -195,9 +195,10 @@ public class GameSave : MonoBehaviour
     // gives back both of two defaults; then this throws, and the caller tries the next type.
     static T PrefOfType<T>(string key, Func<T, T> read, T otherDefault)
     {
-        if (PlayerPrefs.HasKey(key) && !read(default(T)).Equals(read(otherDefault)))
+        T value = read(default(T));
+        if (PlayerPrefs.HasKey(key) && !value.Equals(read(otherDefault)))
             throw new InvalidCastException(key + " holds no " + typeof(T).Name);
-        return read(default(T));
+        return value;
     }
 
     public void SaveAll()
