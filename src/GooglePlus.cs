@@ -15,12 +15,12 @@ public class GooglePlus : MonoBehaviour
         // only one exists.
         if (insScript == null)
         {
-            UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+            DontDestroyOnLoad(gameObject);
             insScript = this;
         }
         else if (insScript != this)
         {
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -37,14 +37,14 @@ public class GooglePlus : MonoBehaviour
         {
             EtceteraAndroid.showToast("No Internet Connection", false);
         }
-        else if (GooglePlus.IsSignedIn())
+        else if (IsSignedIn())
         {
             Debug.Log("Show Achievements");
             PlayGameServices.showAchievements();
         }
         else
         {
-            GooglePlus.SignIn();
+            SignIn();
         }
     }
 
@@ -53,8 +53,8 @@ public class GooglePlus : MonoBehaviour
         // Handlers are attached after the unlock request; each result handler removes both of
         // them, so one result clears the pair for that call.
         PlayGameServices.unlockAchievement(id, true);
-        GPGManager.unlockAchievementFailedEvent += GooglePlus.handleUnlockAchievementFailed;
-        GPGManager.unlockAchievementSucceededEvent += GooglePlus.handleUnlockAchievementSucceed;
+        GPGManager.unlockAchievementFailedEvent += handleUnlockAchievementFailed;
+        GPGManager.unlockAchievementSucceededEvent += handleUnlockAchievementSucceed;
     }
 
     public static void SignIn()
@@ -62,8 +62,8 @@ public class GooglePlus : MonoBehaviour
         // Both handlers are removed on either outcome; calling SignIn again before a result
         // arrives adds a second pair, and both pairs then run.
         PlayGameServices.authenticate();
-        GPGManager.authenticationSucceededEvent += GooglePlus.authenticationSuccess;
-        GPGManager.authenticationFailedEvent += GooglePlus.authenticationFail;
+        GPGManager.authenticationSucceededEvent += authenticationSuccess;
+        GPGManager.authenticationFailedEvent += authenticationFail;
     }
 
     private static void authenticationSuccess(string obj)
@@ -83,28 +83,28 @@ public class GooglePlus : MonoBehaviour
         {
             OnlineAPIHelper.instance.registerUser();
         }
-        GPGManager.authenticationSucceededEvent -= GooglePlus.authenticationSuccess;
-        GPGManager.authenticationFailedEvent -= GooglePlus.authenticationFail;
+        GPGManager.authenticationSucceededEvent -= authenticationSuccess;
+        GPGManager.authenticationFailedEvent -= authenticationFail;
     }
 
     private static void authenticationFail(string obj)
     {
         Debug.Log("Sign In Failed: " + obj);
-        GPGManager.authenticationSucceededEvent -= GooglePlus.authenticationSuccess;
-        GPGManager.authenticationFailedEvent -= GooglePlus.authenticationFail;
+        GPGManager.authenticationSucceededEvent -= authenticationSuccess;
+        GPGManager.authenticationFailedEvent -= authenticationFail;
     }
 
-    private static void handleUnlockAchievementFailed(string str1, string str2)
+    private static void handleUnlockAchievementFailed(string achievementId, string error)
     {
-        Debug.Log("Achievement Failed: " + str1 + ", " + str2);
-        GPGManager.unlockAchievementFailedEvent -= GooglePlus.handleUnlockAchievementFailed;
-        GPGManager.unlockAchievementSucceededEvent -= GooglePlus.handleUnlockAchievementSucceed;
+        Debug.Log("Achievement Failed: " + achievementId + ", " + error);
+        GPGManager.unlockAchievementFailedEvent -= handleUnlockAchievementFailed;
+        GPGManager.unlockAchievementSucceededEvent -= handleUnlockAchievementSucceed;
     }
 
-    private static void handleUnlockAchievementSucceed(string str1, bool boo1)
+    private static void handleUnlockAchievementSucceed(string achievementId, bool newlyUnlocked)
     {
-        Debug.Log("Achievement Success: " + str1 + ", " + boo1);
-        GPGManager.unlockAchievementFailedEvent -= GooglePlus.handleUnlockAchievementFailed;
-        GPGManager.unlockAchievementSucceededEvent -= GooglePlus.handleUnlockAchievementSucceed;
+        Debug.Log("Achievement Success: " + achievementId + ", " + newlyUnlocked);
+        GPGManager.unlockAchievementFailedEvent -= handleUnlockAchievementFailed;
+        GPGManager.unlockAchievementSucceededEvent -= handleUnlockAchievementSucceed;
     }
 }
