@@ -78,35 +78,35 @@ public class GAHelper
             // Coins count as bought when the bought balance covers at least 80% of the price, e.g.
             // price 100 needs BoughtCoin of 80 or more; the whole price is then taken from
             // BoughtCoin, which can go negative.
-            if ((float)RALVENIXGameConstants.BoughtCoin >= (float)coinToUnlock * 0.8f)
+            if (RALVENIXGameConstants.BoughtCoin >= coinToUnlock * 0.8f)
             {
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "coin_source", "bought");
-                GAHelper.LogEvent("Spend Coins", itemName.ToString() + " - Bought", coinToUnlock.ToString(), 1L);
+                LogFireBaseEvent("spend_virtual_currency", "coin_source", "bought");
+                LogEvent("Spend Coins", itemName.ToString() + " - Bought", coinToUnlock.ToString(), 1L);
                 RALVENIXGameConstants.BoughtCoin -= coinToUnlock;
             }
             else
             {
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "coin_source", "earned");
-                GAHelper.LogEvent("Spend Coins", itemName.ToString() + " - Earned", coinToUnlock.ToString(), 1L);
+                LogFireBaseEvent("spend_virtual_currency", "coin_source", "earned");
+                LogEvent("Spend Coins", itemName.ToString() + " - Earned", coinToUnlock.ToString(), 1L);
                 RALVENIXGameConstants.EarnedCoin -= coinToUnlock;
             }
             // These calls add more parameters to the same "spend_virtual_currency" batch, so one
             // spend becomes a single event carrying its source, currency, value, item, chapter and
             // level.
-            GAHelper.LogFireBaseEvent("spend_virtual_currency", "virtual_currency_name", "coin");
-            GAHelper.LogFireBaseEvent("spend_virtual_currency", "value", coinToUnlock);
-            GAHelper.LogFireBaseEvent("spend_virtual_currency", "item_name", itemName);
+            LogFireBaseEvent("spend_virtual_currency", "virtual_currency_name", "coin");
+            LogFireBaseEvent("spend_virtual_currency", "value", coinToUnlock);
+            LogFireBaseEvent("spend_virtual_currency", "item_name", itemName);
             if (GameDatas.instance.onlineContest)
             {
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "chapter_name", "style_events");
+                LogFireBaseEvent("spend_virtual_currency", "chapter_name", "style_events");
                 // int.Parse throws on a non-numeric EventCount; the catch below then drops the
                 // chapter and level parameters, although the coins were already deducted.
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "level", int.Parse(GameDatas.instance.EventCount) + 1);
+                LogFireBaseEvent("spend_virtual_currency", "level", int.Parse(GameDatas.instance.EventCount) + 1);
             }
             else
             {
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "chapter_name", "style_diary");
-                GAHelper.LogFireBaseEvent("spend_virtual_currency", "level", GameDatas.instance.contestId + 1);
+                LogFireBaseEvent("spend_virtual_currency", "chapter_name", "style_diary");
+                LogFireBaseEvent("spend_virtual_currency", "level", GameDatas.instance.contestId + 1);
             }
         }
         catch
@@ -122,23 +122,23 @@ public class GAHelper
             // pending set, and the first call with a different category, or with a key that the
             // pending set already has (the next event of the same name), sends the pending event
             // and starts a new batch with this parameter.
-            if ((GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory) && !GAHelper.dictionaryOfParams.ContainsKey(eventAction))
+            if ((currentEvent == string.Empty || currentEvent == eventCategory) && !dictionaryOfParams.ContainsKey(eventAction))
             {
-                GAHelper.currentEvent = eventCategory;
-                GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, eventLabel));
-                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
+                currentEvent = eventCategory;
+                listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, eventLabel));
+                dictionaryOfParams.Add(eventAction, eventLabel);
             }
             else
             {
                 // The batch is sent to Firebase and Unity Analytics only when a different category
                 // arrives, so the last batch stays pending until some later event is logged.
-                Firebase.Analytics.FirebaseAnalytics.LogEvent(GAHelper.currentEvent, GAHelper.listOfParams.ToArray());
-                UnityEngine.Analytics.AnalyticsEvent.Custom(GAHelper.currentEvent, GAHelper.dictionaryOfParams);
-                GAHelper.dictionaryOfParams.Clear();
-                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
-                GAHelper.currentEvent = eventCategory;
-                GAHelper.listOfParams.Clear();
-                GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, eventLabel));
+                Firebase.Analytics.FirebaseAnalytics.LogEvent(currentEvent, listOfParams.ToArray());
+                UnityEngine.Analytics.AnalyticsEvent.Custom(currentEvent, dictionaryOfParams);
+                dictionaryOfParams.Clear();
+                dictionaryOfParams.Add(eventAction, eventLabel);
+                currentEvent = eventCategory;
+                listOfParams.Clear();
+                listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, eventLabel));
             }
         }
         catch
@@ -170,21 +170,21 @@ public class GAHelper
         {
             // Same batching as the string overload; the int value is widened to long for the
             // Firebase parameter and kept as int for Unity Analytics.
-            if ((GAHelper.currentEvent == string.Empty || GAHelper.currentEvent == eventCategory) && !GAHelper.dictionaryOfParams.ContainsKey(eventAction))
+            if ((currentEvent == string.Empty || currentEvent == eventCategory) && !dictionaryOfParams.ContainsKey(eventAction))
             {
-                GAHelper.currentEvent = eventCategory;
-                GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, (long)eventLabel));
-                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
+                currentEvent = eventCategory;
+                listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, (long)eventLabel));
+                dictionaryOfParams.Add(eventAction, eventLabel);
             }
             else
             {
-                Firebase.Analytics.FirebaseAnalytics.LogEvent(GAHelper.currentEvent, GAHelper.listOfParams.ToArray());
-                UnityEngine.Analytics.AnalyticsEvent.Custom(GAHelper.currentEvent, GAHelper.dictionaryOfParams);
-                GAHelper.dictionaryOfParams.Clear();
-                GAHelper.dictionaryOfParams.Add(eventAction, eventLabel);
-                GAHelper.currentEvent = eventCategory;
-                GAHelper.listOfParams.Clear();
-                GAHelper.listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, (long)eventLabel));
+                Firebase.Analytics.FirebaseAnalytics.LogEvent(currentEvent, listOfParams.ToArray());
+                UnityEngine.Analytics.AnalyticsEvent.Custom(currentEvent, dictionaryOfParams);
+                dictionaryOfParams.Clear();
+                dictionaryOfParams.Add(eventAction, eventLabel);
+                currentEvent = eventCategory;
+                listOfParams.Clear();
+                listOfParams.Add(new Firebase.Analytics.Parameter(eventAction, (long)eventLabel));
             }
         }
         catch
