@@ -130,8 +130,8 @@ public class GAHelper
             }
             else
             {
-                // The batch is sent to Firebase and Unity Analytics only when a different category
-                // arrives, so the last batch stays pending until some later event is logged.
+                // The batch is sent to Firebase and Unity Analytics only when the next batch
+                // starts, so the last batch stays pending until some later event is logged.
                 Firebase.Analytics.FirebaseAnalytics.LogEvent(currentEvent, listOfParams.ToArray());
                 UnityEngine.Analytics.AnalyticsEvent.Custom(currentEvent, dictionaryOfParams);
                 dictionaryOfParams.Clear();
